@@ -1,0 +1,43 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
+using Microsoft.Xna.Framework.Storage;
+using jalvator.easy;
+
+namespace jalvator.game
+{
+    public class EnemyGenVertex : EnemyGenerate
+    {
+        public EnemyGenVertex(Enemy mgr, System.Random rnd) :
+            base(mgr, rnd)
+        {
+        }
+
+        public override void reset(int pt)
+        {
+            base.reset(pt);
+
+            if (count == 0)
+            {
+                max = 6;
+            }
+            else
+            {
+                max = 6 + count * 2;
+            }
+            wait = 1000 - round * 2;
+            instant();
+        }
+
+        public override void create()
+        {
+            prm.y = POS_Y + (float)(AREA_Y * rnd.NextDouble());
+            mgr.addEnemy(new EnemyTypeVertex(prm));
+        }
+    }
+}
