@@ -7,6 +7,9 @@ namespace jalvator.game
 {
     public class AppExit : AppBase
     {
+        // 終了までの待ち時間[ms]
+        public enum EXIT_CODE { INIT = 1000 }
+
         protected int wait_time;
 
         public AppExit(AppBaseParam prm) : base(prm)

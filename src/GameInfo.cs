@@ -10,6 +10,11 @@ using Microsoft.Xna.Framework.Storage;
 
 namespace jalvator.game
 {
+	public enum GameMode { ANCESTOR = 0, MONOSHOT, STANDARD, INSTRACTION };
+
+	// 得点
+	public enum SCORE_PTS { SHOT = 1, HATCH = 100, BONUS = 1000 };
+
 	public class GameInfo
 	{
 		public const string FILE_TITLE = "CHAIN CRUSHER";

@@ -11,6 +11,9 @@ using System;
 
 namespace jalvator.game
 {
+    public enum SYSAPPTYPE { FULL = 0, TRIAL };
+    public enum LANGUAGE { JP, USA };
+
     /// <summary>
     /// This is the main type for your game
     /// </summary>

@@ -3,6 +3,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace jalvator.easy
 {
+    public enum SPRITEFADE_EFFECT { BLACKIN, BLACKOUT, WHITEIN, WHITEOUT };
+
     public class EasySpriteFade
     {
         public const float Layer = 0.0f;

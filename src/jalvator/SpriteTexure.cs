@@ -5,7 +5,7 @@ namespace jalvator.game
     /// プロジェクトの<コンテンツ>直下に読みこむテクスチャを入れること
     /// 参照：jalvator.JalvaTorGame.LoadContent()
     /// </summary>
-    public enum SpriteTexure
+    public enum SPRITE_NO
     {
         /// <summary>プレイヤーの戦闘機</summary>
         ship,
@@ -77,6 +77,13 @@ namespace jalvator.game
         font_w,
         /// <summary>タイトル画面の"PRESS ENTER"のフォント(桃)</summary>
         font_d,
-        max
+        max,
+
+        MAX = max,
+        BG_DEADLBAR = deadline,
+        TEXT_CREDIT = font_b,
+        TEXT_CRE_TITLE = font_g,
+        TEXT_CRE_GROUP = font_r,
+        TEXT_CRE_NAME = font_w,
     }
 }

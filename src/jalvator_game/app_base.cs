@@ -4,6 +4,9 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace jalvator.game
 {
+    public enum APP_CALL { BOOT, START, TITLE, HOWTO, CREDIT, GAME, GAMES, INST, BUY, MUSIC, RANKL, RANKN, AWARD, EXIT };
+    public enum APP_RESULT { EXEC, CHANGE, EXIT };
+
     public class AppBase
     {
         public APP_CALL ret_call;

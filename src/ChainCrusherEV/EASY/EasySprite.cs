@@ -37,6 +37,11 @@ namespace jalvator.easy
 			this.spb.Draw(this.tex, this.pos, this.rect, this.color, this.rotation, this.origin, this.scale, this.effect, this.layer);
 		}
 
+		public void setTex(int no)
+		{
+			this.setTex(no, 0);
+		}
+
 		public void setTex(int no, int c)
 		{
 			this.texno = this.texs.getNo(no);

@@ -7,6 +7,8 @@ using Microsoft.Xna.Framework.Input;
 using jalvator.easy;
 
 namespace jalvator.game {
+	public enum BOSS_DIR { NONE, LEFT, RIGHT, UP, DOWN };
+
 	public class EnemyBoss {
 		protected const double POS_APPER_X = 1472.0;
 		protected const double POS_X_L     = 280.0;

@@ -5,6 +5,49 @@ using Microsoft.Xna.Framework.Content;
 
 namespace jalvator.easy
 {
+    public enum SE_NO
+    {
+        CSR_MOVE = 0,
+        DECIDE,
+        CANCEL,
+        FEED,
+        AWARD,
+        CRASH,
+        SHOT,
+        FREEZ,
+        CORRUPT,
+        BONUS,
+        BOSS_BODY,
+        BOSS_EXPL,
+        EXPL_1, EXPL_2, EXPL_3, EXPL_4, EXPL_5, EXPL_6, EXPL_7, EXPL_8, EXPL_9,
+        EXPL_10, EXPL_11, EXPL_12, EXPL_13, EXPL_14, EXPL_15, EXPL_16, EXPL_17, EXPL_18,
+    };
+
+    // voice[] の添字
+    public enum VOICE_NO
+    {
+        TITLE_RANKING = 1,
+        TITLE_UNLOCK = 3,
+        TITLE_EXIT = 4,
+        TITLE_INSTRUCTION = 5,
+        TITLE_MONOSHOT = 6,
+        TITLE_ANCESTOR = 7,
+        TITLE_STANDARD = 8,
+        TITLE_MUSIC = 9,
+        TITLE_AWARD = 11,
+        TITLE_LOCAL = 12,
+        TITLE_ONLINE = 13,
+        HELP_HOWTO = 14,
+        HELP_CREDIT = 15,
+        EXCELLENT = 16,
+        GAME_OVER = 17,
+        PAUSE_ON = 18,
+        PAUSE_OFF = 19,
+    };
+
+    // bgm[] の添字
+    public enum BGM_NO { TITLE = 0, GAME, GAME2, GAME3, GAME4, GAME5 };
+
     public class EasySound
     {
         private enum QUE_NO
@@ -187,7 +230,8 @@ namespace jalvator.easy
             voice[20] = sound.GetCue( "voice_continue" );
             
 
-            waveBGM  = new WaveBank( audioEngine, @"Content\sound\waveBGM.xwb", 0, 16 );
+            // MonoGame DesktopGL では XACT のストリーミング再生が未実装のため、メモリに読み込む
+            waveBGM  = new WaveBank( audioEngine, @"Content\sound\waveBGM.xwb" );
             soundBGM = new SoundBank( audioEngine, @"Content\sound\SoundBGM.xsb" );
 
             audioEngine.Update();

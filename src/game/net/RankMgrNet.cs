@@ -316,7 +316,7 @@ namespace jalvator.game
 		// ネットワーク処理
 		NetworkSession session;					// セッション
 		AvailableNetworkSessionCollection src_availables;	// 再生可能セッション（サーチ時）
-		HashSetX<string> src_hosts;				// 接触済みのホスト達
+		HashSet<string> src_hosts;				// 接触済みのホスト達
 		List<AvailableNetworkSession> src_table;			// サーチ入力候補表
 		bool src_join_err;						// セッションに入る時にエラーが発生した
 
@@ -334,7 +334,7 @@ namespace jalvator.game
 		{
 			session = null;
 			src_availables = null;
-			src_hosts = new HashSetX<string>();
+			src_hosts = new HashSet<string>();
 			src_table = new List<AvailableNetworkSession>();
 
 			ses_properties = new NetworkSessionProperties();
@@ -745,7 +745,7 @@ namespace jalvator.game
 		void net_task_none()
 		{
 			// ネット通信サーチ中ではない
-			if( net_mode == UPDATEMODE.AUTO && AppMain.appType == AppMain.APP_TYPE.TITLE && auto_update )
+			if( net_mode == UPDATEMODE.AUTO && AppMain.appType == SYSAPPTYPE.FULL && auto_update )
 			{
 				// ランキング更新ネット通信を起こす
 				netStart();

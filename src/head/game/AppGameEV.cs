@@ -53,7 +53,7 @@ namespace jalvator
         bg.update();
         if (wclear.update(time_total))
         {
-          if ((int)AppMain.appType == 0)
+          if (AppMain.appType == SYSAPPTYPE.FULL)
           {
             player.setClr(false);
             ginf.incRound();

@@ -122,7 +122,7 @@ namespace jalvator.game
                 case PAUSE_RES.EXIT:
                     snd.stopBGM();
                     fade.setMode(SPRITEFADE_EFFECT.WHITEOUT);
-                    if(AppMain.appType == APP_TYPE.LOCAL){
+                    if(AppMain.appType == SYSAPPTYPE.FULL){
                         task = TASK.FADEOUT;
                     }
                     else{
@@ -345,7 +345,7 @@ namespace jalvator.game
                 snd.stopBGM();
 
                 task = TASK.EXIT;
-                if(AppMain.appType == APP_TYPE.LOCAL){
+                if(AppMain.appType == SYSAPPTYPE.FULL){
                     rankin = ginf.rankRegister();
                     if(rankin >= 0) {
                         fade.setMode(SPRITEFADE_EFFECT.WHITEOUT);

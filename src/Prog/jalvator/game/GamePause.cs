@@ -3,9 +3,12 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 
 using jalvator.easy;
+using MenuInfo = jalvator.game.TextMenu.Item;
 
 namespace jalvator.game
 {
+    public enum PAUSE_RES { NONE, STOP, EXEC, EXIT };
+
     //------------------------------------------------------------------
     // ゲーム処理：ポーズ
     //------------------------------------------------------------------
@@ -109,7 +112,7 @@ namespace jalvator.game
 
             int l, n;
 
-            if(AppMain.appType == APP_TYPE.LOCAL){
+            if(AppMain.appType == SYSAPPTYPE.FULL){
                 l = inf.localHiscore();
                 n = inf.netHiscore();
 

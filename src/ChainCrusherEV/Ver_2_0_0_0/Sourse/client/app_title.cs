@@ -66,7 +66,9 @@ public class AppTitle : AppBase {
         INIT,
         MENU,
         RANK,
-        MARKET
+        MARKET,
+        INST = MENU,
+        BUY = MARKET
     }
 
     // メニューリスト
@@ -201,7 +203,7 @@ public class AppTitle : AppBase {
 
         // メニュー作成
         int csr_y;
-        if(AppMain.appType == SYSAPPTYPE.GAME) {
+        if(AppMain.appType == SYSAPPTYPE.FULL) {
             if(award.checkUnlock(Award.ItemNo.STANDARD)) {
                 menu_full[1].flag = true;
             }

@@ -15,6 +15,17 @@ namespace jalvator.easy {
 		RETURN = EasyGamePad.BUTTON_BACK,
 		DECIDE = EasyGamePad.BUTTON_A,
 		CANCEL = EasyGamePad.BUTTON_B,
+		A = EasyGamePad.BUTTON_A,
+		B = EasyGamePad.BUTTON_B,
+		X = EasyGamePad.BUTTON_X,
+		Y = EasyGamePad.BUTTON_Y,
+		L = EasyGamePad.BUTTON_L,
+		R = EasyGamePad.BUTTON_R,
+		LT = EasyGamePad.BUTTON_LT,
+		RT = EasyGamePad.BUTTON_RT,
+		BACK = EasyGamePad.BUTTON_BACK,
+		START = EasyGamePad.BUTTON_START,
+		SHOT = EasyGamePad.BUTTON_A,
 		NONE = 0x0000
 	};
 

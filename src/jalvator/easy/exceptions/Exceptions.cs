@@ -1,0 +1,4 @@
+// 例外クラス用の名前空間（using だけが参照する）
+namespace jalvator.easy.exceptions
+{
+}
