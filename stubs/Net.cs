@@ -231,19 +231,28 @@ namespace Microsoft.Xna.Framework.Net
             LocalNetworkGamer me = new LocalNetworkGamer();
             me.Gamertag = tag;
             me.session = this;
+            lock (inSession)
+                inSession.Add(tag);
             locals.Add(me);
             gamers.Add(me);
             events.Enqueue(() => Raise(GamerJoined, new GamerJoinedEventArgs(me)));
         }
 
+        private static readonly HashSet<string> inSession = new HashSet<string>();
+
+        // the first signed-in gamer who is in no other session of this process
         private static string LocalTag()
         {
-            GamerServices.SignedInGamer g = null;
-            for (int i = 0; i < 4 && g == null; i++)
-                g = GamerServices.Gamer.SignedInGamers[(PlayerIndex)i];
-            if (g == null)
-                throw new NetworkException("no gamer is signed in");
-            return g.Gamertag;
+            lock (inSession)
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    GamerServices.SignedInGamer g = GamerServices.Gamer.SignedInGamers[(PlayerIndex)i];
+                    if (g != null && !inSession.Contains(g.Gamertag))
+                        return g.Gamertag;
+                }
+            }
+            throw new NetworkException("no gamer is free to join a session");
         }
 
         private static IAsyncResult Run(AsyncCallback callback, object state, Func<object> work)
@@ -435,6 +444,8 @@ namespace Microsoft.Xna.Framework.Net
             if (disposed)
                 return;
             disposed = true;
+            lock (inSession)
+                inSession.Remove(locals[0].Gamertag);
             if (listener != null)
                 listener.Stop();
             lock (gamers)
