@@ -3,6 +3,8 @@ using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Graphics;
+using jalvator.easy;
 using jalvator.game;
 using Xunit;
 
@@ -50,6 +52,15 @@ namespace ChainCrusher.Tests
             return (T)typeof(AppMain).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
         }
 
+        // the parts every screen is built from, as AppMain hands them on
+        public AppBaseParam Param()
+        {
+            return new AppBaseParam(Game.Content, Game.GraphicsDevice, Get<SpriteBatch>("spriteBatch"), Get<SpTexture>("sptex"),
+                Get<EasyPad>("pad"), Get<EasySound>("sound"), Get<EasyGuide>("guide"), Get<EasyStorage>("storage"),
+                Get<GameInfo>("gameinfo"), Get<ScoreBoard>("scboard"), Get<Award>("award"), Get<EasySpriteFade>("scrfade"),
+                Get<EasyFps>("fps"));
+        }
+
         public APP_CALL Screen { get { return Get<APP_CALL>("app_call"); } }
 
         // frames until the screen is reached, at most max
@@ -70,9 +81,14 @@ namespace ChainCrusher.Tests
             Frames(60);
         }
 
+        // One program has one Game; the tests make many, so the sound system outlives each of them
         public void Dispose()
         {
+            FieldInfo state = typeof(Microsoft.Xna.Framework.Audio.SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
+            object initialized = state.GetValue(null);
+            state.SetValue(null, Enum.ToObject(state.FieldType, 0));
             Game.Dispose();
+            state.SetValue(null, initialized);
         }
     }
 }
