@@ -41,10 +41,10 @@ namespace ChainCrusher.Tests
             }
         }
 
-        public void Press(Keys key)
+        public void Press(Keys key, int frames = 6)
         {
             Pad.Tap(key);
-            Frames(6);
+            Frames(frames);
         }
 
         public T Get<T>(string field)
@@ -60,6 +60,21 @@ namespace ChainCrusher.Tests
                 Get<GameInfo>("gameinfo"), Get<ScoreBoard>("scboard"), Get<Award>("award"), Get<EasySpriteFade>("scrfade"),
                 Get<EasyFps>("fps"));
         }
+
+        // a private field of one of the game's objects
+        public static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (f != null)
+                    return (T)f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
+        }
+
+        // AppMain called Exit()
+        public bool Exited { get { return Field<int>(platform, "_isExiting") > 0; } }
 
         public APP_CALL Screen { get { return Get<APP_CALL>("app_call"); } }
 
