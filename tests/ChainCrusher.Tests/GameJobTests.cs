@@ -9,27 +9,39 @@ namespace ChainCrusher.Tests
     // The mono shot game of the trial: play, pause, stage clear, game over
     public class GameJobTests
     {
-        private static string Task(AppGame game)
+        internal static string Task(AppGame game)
         {
             return GameRunner.Field<object>(game, "task").ToString();
         }
 
-        private static AppGameEV StartMonoShot(GameRunner g)
+        internal static AppGameEV StartMonoShot(GameRunner g)
         {
             g.ToTitle();
             return MonoShot(g);
         }
 
         // from the title menu's MONO SHOT GAME
-        private static AppGameEV MonoShot(GameRunner g)
+        internal static AppGameEV MonoShot(GameRunner g)
         {
             g.Press(Keys.Z);
             Assert.True(g.WaitFor(APP_CALL.GAMES));
-            AppGameEV games = g.Get<AppGameEV>("games");
-            for (int i = 0; i < 600 && Task(games) != "PLAY"; i++)
+            return (AppGameEV)WaitPlay(g, g.Get<AppGameEV>("games"));
+        }
+
+        internal static AppGame WaitPlay(GameRunner g, AppGame game)
+        {
+            for (int i = 0; i < 600 && Task(game) != "PLAY"; i++)
                 g.Frames(1);
-            Assert.Equal("PLAY", Task(games));
-            return games;
+            Assert.Equal("PLAY", Task(game));
+            return game;
+        }
+
+        // the round's waves are over
+        internal static void EndWaves(AppGame game)
+        {
+            Enemy enemy = GameRunner.Field<Enemy>(game, "enemy");
+            FieldInfo task = typeof(Enemy).GetField("task", BindingFlags.NonPublic | BindingFlags.Instance);
+            task.SetValue(enemy, System.Enum.Parse(task.FieldType, "END"));
         }
 
         [Fact]
@@ -105,9 +117,7 @@ namespace ChainCrusher.Tests
             {
                 AppGameEV games = StartMonoShot(g);
                 GameInfo inf = g.Get<GameInfo>("gameinfo");
-                Enemy enemy = GameRunner.Field<Enemy>(games, "enemy");
-                FieldInfo task = typeof(Enemy).GetField("task", BindingFlags.NonPublic | BindingFlags.Instance);
-                task.SetValue(enemy, System.Enum.Parse(task.FieldType, "END"));     // the round's waves are over
+                EndWaves(games);
                 inf.chain = 3;
                 inf.wave = 4;
                 int score = inf.score;

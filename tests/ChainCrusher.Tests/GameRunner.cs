@@ -1,4 +1,7 @@
 using System;
+using System.Diagnostics;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
@@ -71,6 +74,34 @@ namespace ChainCrusher.Tests
                     return (T)f.GetValue(o);
             }
             throw new MissingFieldException(o.GetType().Name, name);
+        }
+
+        // Answers the Guide's message box, a real dialog, as a player clicking the button (0: left, 1: right)
+        public static Thread AnswerBox(int button)
+        {
+            Thread t = new Thread(() =>
+            {
+                for (int i = 0; i < 100; i++)
+                {
+                    Thread.Sleep(100);
+                    Match m = Regex.Match(Shell("xwininfo -root -tree"), "\"Warning\".*?(\\d+)x(\\d+)\\+(\\d+)\\+(\\d+)");
+                    if (!m.Success)
+                        continue;
+                    int x = int.Parse(m.Groups[3].Value), y = int.Parse(m.Groups[4].Value);
+                    Shell("xdotool mousemove " + (x + (button == 0 ? 54 : 143)) + " " + (y + 72) + " click 1");
+                    return;
+                }
+            });
+            t.Start();
+            return t;
+        }
+
+        private static string Shell(string command)
+        {
+            Process p = Process.Start(new ProcessStartInfo("bash", new[] { "-c", command }) { RedirectStandardOutput = true });
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output;
         }
 
         // AppMain called Exit()
