@@ -40,6 +40,7 @@ namespace ChainCrusher.Tests
         public void GameOverRegistersTheScoreAndTheRankingIsReadBack()
         {
             string dir;
+            int score;
             using (GameRunner g = Title())
             {
                 dir = g.SaveDir;
@@ -49,6 +50,8 @@ namespace ChainCrusher.Tests
                 for (int i = 0; i < 200 && GameJobTests.Task(games) == "PLAY"; i++)
                     g.Press(Keys.Z);
                 Assert.True(g.WaitFor(APP_CALL.RANKL));
+                score = inf.score;                                      // with what the shots hit
+                Assert.True(score >= 4321);
                 Assert.Equal(0, g.Get<int>("app_param"));               // the new entry
                 g.Frames(60);
                 g.Press(Keys.Z);
@@ -59,7 +62,7 @@ namespace ChainCrusher.Tests
             {
                 GameInfo inf = g.Get<GameInfo>("gameinfo");
                 inf.localMode(RankMgr.MONOSHOT);
-                Assert.Equal(4321, inf.localRecord(0).score);
+                Assert.Equal(score, inf.localRecord(0).score);
                 Assert.Equal(GameMode.MONOSHOT, inf.mode);
             }
         }
@@ -137,7 +140,7 @@ namespace ChainCrusher.Tests
                 for (int i = 0; i < 600 && inf.round == 0; i++)
                     g.Frames(1);
                 Assert.Equal(1, inf.round);
-                Assert.Equal("PLAY", GameJobTests.Task(game));
+                Assert.Equal(APP_CALL.GAME, g.Screen);
             }
         }
 

@@ -42,6 +42,7 @@ namespace ChainCrusher.Tests
             Enemy enemy = GameRunner.Field<Enemy>(game, "enemy");
             FieldInfo task = typeof(Enemy).GetField("task", BindingFlags.NonPublic | BindingFlags.Instance);
             task.SetValue(enemy, System.Enum.Parse(task.FieldType, "END"));
+            GameRunner.Field<IList>(enemy, "cells").Clear();
         }
 
         [Fact]

@@ -35,11 +35,18 @@ namespace ChainCrusher.Tests
             pump = platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance);
         }
 
+        // n frames of 1/60 s game time each: one Update per frame, however fast or slow the machine is
         public void Frames(int n)
         {
             for (int i = 0; i < n; i++)
             {
                 pump.Invoke(platform, null);
+                Stopwatch timer = Field<Stopwatch>(Game, "_gameTimer");
+                if (timer != null)
+                {
+                    typeof(Game).GetField("_previousTicks", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game, timer.Elapsed.Ticks);
+                    typeof(Game).GetField("_accumulatedElapsedTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game, Game.TargetElapsedTime);
+                }
                 Game.RunOneFrame();
             }
         }
@@ -109,11 +116,12 @@ namespace ChainCrusher.Tests
 
         public APP_CALL Screen { get { return Get<APP_CALL>("app_call"); } }
 
-        // frames until the screen is reached, at most max
+        // frames until the screen is reached and opened, at most max
         public bool WaitFor(APP_CALL screen, int max = 1200)
         {
             for (int i = 0; i < max && Screen != screen; i++)
                 Frames(1);
+            Frames(1);
             return Screen == screen;
         }
 
