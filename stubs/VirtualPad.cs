@@ -1,6 +1,6 @@
 // Stand-in for the Xbox controller the game reads (GamePad.GetState): a virtual game controller made with
 // SDL_JoystickAttachVirtual in Debian's libSDL2, which MonoGame loads, whose buttons, D-pad and left stick
-// follow the keyboard. Keys: arrows = D-pad, Enter = START and A, Z = A, X = B, C = X, V = Y,
+// follow the keyboard. Keys: arrows = D-pad and left stick, Enter = START and A, Z = A, X = B, C = X, V = Y,
 // Backspace = BACK, Q/E = L/R (shoulders), A/D = LT/RT.
 using System;
 using System.Collections.Generic;
@@ -61,6 +61,12 @@ namespace Microsoft.Xna.Framework
             held[key] = HOLD_FRAMES;
         }
 
+        // the left stick leans with the arrows too
+        private static short Stick(bool minus, bool plus)
+        {
+            return (short)(minus ? -32768 : plus ? 32767 : 0);
+        }
+
         public override void Update(GameTime gameTime)
         {
             KeyboardState ks = Keyboard.GetState();
@@ -76,6 +82,8 @@ namespace Microsoft.Xna.Framework
                 held[k]--;
             for (int b = 0; b < BUTTON_MAX; b++)
                 SDL_JoystickSetVirtualButton(joy, b, (byte)(down[b] ? 1 : 0));
+            SDL_JoystickSetVirtualAxis(joy, AXIS_LEFTX, Stick(down[DPAD_LEFT], down[DPAD_RIGHT]));
+            SDL_JoystickSetVirtualAxis(joy, AXIS_LEFTY, Stick(down[DPAD_UP], down[DPAD_DOWN]));
             SDL_JoystickSetVirtualAxis(joy, AXIS_TRIGGERLEFT, (short)(ks.IsKeyDown(Keys.A) ? 32767 : -32768));
             SDL_JoystickSetVirtualAxis(joy, AXIS_TRIGGERRIGHT, (short)(ks.IsKeyDown(Keys.D) ? 32767 : -32768));
             base.Update(gameTime);
