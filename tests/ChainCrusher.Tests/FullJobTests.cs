@@ -22,12 +22,6 @@ namespace ChainCrusher.Tests
             Guide.SimulateTrialMode = true;
         }
 
-        private static void Keys_(GameRunner g, params Keys[] keys)
-        {
-            foreach (Keys k in keys)
-                g.Press(k);
-        }
-
         private static GameRunner Title(string dir = null)
         {
             GameRunner g = new GameRunner(dir);
@@ -75,9 +69,9 @@ namespace ChainCrusher.Tests
                 RankMgrLocal rank = g.Get<RankMgrLocal>("rank_l");
                 rank.select(RankMgr.MONOSHOT);
                 rank.register("AAA", 100, 1, 1);
-                Keys_(g, Keys.Down, Keys.Down, Keys.Z);                 // (STANDARD locked) ANCESTOR, SCORE RANKING
+                g.PressEach(Keys.Down, Keys.Down, Keys.Z);                 // (STANDARD locked) ANCESTOR, SCORE RANKING
                 g.Frames(30);
-                Keys_(g, Keys.Down, Keys.Z);                            // LOCAL RANKING
+                g.PressEach(Keys.Down, Keys.Z);                            // LOCAL RANKING
                 g.Frames(30);
                 g.Press(Keys.Z);                                        // MONO SHOT GAME
                 Assert.True(g.WaitFor(APP_CALL.RANKL));
@@ -117,10 +111,10 @@ namespace ChainCrusher.Tests
                 Assert.True(inf.award.checkUnlock(Award.ItemNo.STANDARD));
                 GameJobTests.WaitPlay(g, games);
 
-                Keys_(g, Keys.Enter, Keys.Down, Keys.Z);                // pause, EXIT GAME: the title
+                g.PressEach(Keys.Enter, Keys.Down, Keys.Z);                // pause, EXIT GAME: the title
                 Assert.True(g.WaitFor(APP_CALL.TITLE));
                 g.Frames(60);
-                Keys_(g, Keys.Down, Keys.Z);                            // STANDARD GAME is open now
+                g.PressEach(Keys.Down, Keys.Z);                            // STANDARD GAME is open now
                 Assert.True(g.WaitFor(APP_CALL.GAMES));
                 Assert.Equal(GameMode.STANDARD, inf.mode);
             }
@@ -131,7 +125,7 @@ namespace ChainCrusher.Tests
         {
             using (GameRunner g = Title())
             {
-                Keys_(g, Keys.Down, Keys.Z);
+                g.PressEach(Keys.Down, Keys.Z);
                 Assert.True(g.WaitFor(APP_CALL.GAME));
                 AppGame game = GameJobTests.WaitPlay(g, g.Get<AppGame>("game"));
                 GameInfo inf = g.Get<GameInfo>("gameinfo");
@@ -152,7 +146,7 @@ namespace ChainCrusher.Tests
                 Award award = g.Get<Award>("award");
                 foreach (Award.ItemNo n in new[] { Award.ItemNo.BGM1, Award.ItemNo.BGM2, Award.ItemNo.BGM3, Award.ItemNo.BGM4, Award.ItemNo.BGM5 })
                     award.unlock(n, Award.UnlockPos.UC);
-                Keys_(g, Keys.Right, Keys.Z);
+                g.PressEach(Keys.Right, Keys.Z);
                 Assert.True(g.WaitFor(APP_CALL.MUSIC));
                 g.Frames(60);
                 EasySound snd = g.Get<EasySound>("sound");
@@ -180,7 +174,7 @@ namespace ChainCrusher.Tests
                 inf.setChain(10);                                       // a 10 chain unlocks MAXCHAIN1
                 Assert.Equal(Award.ItemStat.FREE, inf.award.getStat(Award.ItemNo.MAXCHAIN1));
                 Assert.Equal(Award.ItemStat.LOCK, inf.award.getStat(Award.ItemNo.MAXCHAIN2));
-                Keys_(g, Keys.Down, Keys.Down, Keys.Down, Keys.Z);      // AWARD
+                g.PressEach(Keys.Down, Keys.Down, Keys.Down, Keys.Z);      // AWARD
                 Assert.True(g.WaitFor(APP_CALL.AWARD));
                 g.Frames(60);
                 g.Press(Keys.X);
@@ -198,7 +192,7 @@ namespace ChainCrusher.Tests
         {
             using (GameRunner g = Title())
             {
-                Keys_(g, Keys.Right, Keys.Down, Keys.Down, Keys.Down, Keys.Z);   // MUSIC, CREDIT, HOW TO, (INST) EXIT
+                g.PressEach(Keys.Right, Keys.Down, Keys.Down, Keys.Down, Keys.Z);   // MUSIC, CREDIT, HOW TO, (INST) EXIT
                 Assert.True(g.WaitFor(APP_CALL.EXIT));
                 Assert.Equal(1000, g.Get<int>("app_param"));
                 for (int i = 0; i < 600 && !g.Exited; i++)

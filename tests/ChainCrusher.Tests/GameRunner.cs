@@ -23,6 +23,9 @@ namespace ChainCrusher.Tests
         public readonly string SaveDir;
         private readonly object platform;
         private readonly MethodInfo pump;
+        private static readonly FieldInfo gameTimer = typeof(Game).GetField("_gameTimer", BindingFlags.NonPublic | BindingFlags.Instance);
+        private static readonly FieldInfo previousTicks = typeof(Game).GetField("_previousTicks", BindingFlags.NonPublic | BindingFlags.Instance);
+        private static readonly FieldInfo accumulated = typeof(Game).GetField("_accumulatedElapsedTime", BindingFlags.NonPublic | BindingFlags.Instance);
 
         public GameRunner(string saveDir = null)
         {
@@ -41,11 +44,11 @@ namespace ChainCrusher.Tests
             for (int i = 0; i < n; i++)
             {
                 pump.Invoke(platform, null);
-                Stopwatch timer = Field<Stopwatch>(Game, "_gameTimer");
+                Stopwatch timer = (Stopwatch)gameTimer.GetValue(Game);
                 if (timer != null)
                 {
-                    typeof(Game).GetField("_previousTicks", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game, timer.Elapsed.Ticks);
-                    typeof(Game).GetField("_accumulatedElapsedTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game, Game.TargetElapsedTime);
+                    previousTicks.SetValue(Game, timer.Elapsed.Ticks);
+                    accumulated.SetValue(Game, Game.TargetElapsedTime);
                 }
                 Game.RunOneFrame();
             }
@@ -55,6 +58,13 @@ namespace ChainCrusher.Tests
         {
             Pad.Tap(key);
             Frames(frames);
+        }
+
+        // one press after another, as a player steps through a menu
+        public void PressEach(params Keys[] keys)
+        {
+            foreach (Keys k in keys)
+                Press(k);
         }
 
         public T Get<T>(string field)

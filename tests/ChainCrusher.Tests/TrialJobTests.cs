@@ -7,19 +7,13 @@ namespace ChainCrusher.Tests
     // The jobs a player of the trial reaches from the title (the billing stand-in answers unpaid)
     public class TrialJobTests
     {
-        private static void Menu(GameRunner g, params Keys[] keys)
-        {
-            foreach (Keys k in keys)
-                g.Press(k);
-        }
-
         [Fact]
         public void ExitSkipsDisabledItemsThenBuyScreenQuits()
         {
             using (GameRunner g = new GameRunner())
             {
                 g.ToTitle();
-                Menu(g, Keys.Right, Keys.Down, Keys.Down, Keys.Down);   // UNLOCK, HOW TO, CREDIT, (MUSIC disabled) EXIT
+                g.PressEach(Keys.Right, Keys.Down, Keys.Down, Keys.Down);   // UNLOCK, HOW TO, CREDIT, (MUSIC disabled) EXIT
                 g.Press(Keys.Z);
                 Assert.True(g.WaitFor(APP_CALL.BUY));
                 Assert.Equal(1, g.Get<int>("app_param"));               // reached from EXIT GAME
@@ -38,7 +32,7 @@ namespace ChainCrusher.Tests
             using (GameRunner g = new GameRunner())
             {
                 g.ToTitle();
-                Menu(g, Keys.Right, Keys.Down);
+                g.PressEach(Keys.Right, Keys.Down);
                 g.Press(Keys.Z);
                 Assert.True(g.WaitFor(APP_CALL.HOWTO));
                 g.Frames(60);
@@ -74,7 +68,7 @@ namespace ChainCrusher.Tests
             using (GameRunner g = new GameRunner())
             {
                 g.ToTitle();
-                Menu(g, Keys.Right, Keys.Down, Keys.Down);
+                g.PressEach(Keys.Right, Keys.Down, Keys.Down);
                 g.Press(Keys.Z);
                 Assert.True(g.WaitFor(APP_CALL.CREDIT));
                 g.Frames(120);
