@@ -95,6 +95,8 @@ namespace Microsoft.Xna.Framework.Net
         public int ReceiveData(PacketReader data, out NetworkGamer sender)
         {
             KeyValuePair<NetworkGamer, byte[]> p;
+            if (session.disposed)
+                throw new ObjectDisposedException("LocalNetworkGamer");     // its session has ended
             if (!inbox.TryDequeue(out p))
                 throw new InvalidOperationException("no data");
             sender = p.Key;
@@ -215,7 +217,7 @@ namespace Microsoft.Xna.Framework.Net
         private readonly ConcurrentQueue<Action> events = new ConcurrentQueue<Action>();
         private readonly int maxGamers;
         private TcpListener listener;
-        private bool disposed;
+        internal bool disposed;
 
         public event EventHandler<GamerJoinedEventArgs> GamerJoined;
         public event EventHandler<GamerLeftEventArgs> GamerLeft;

@@ -124,6 +124,7 @@ namespace jalvator.game
             double tx = (player.isLive() ? player.pos_x : (-1));
             double ty = player.pos_y;
 
+            List<EnemyCell.EVENT> evnts = new List<EnemyCell.EVENT>();    // 詰め直し中の一覧は巡回できないので後で通知
             cells.RemoveAll(obj => {
                 switch (obj.update(pt, tx, ty)) {
                     case EnemyCell.RESULT.HIT:
@@ -132,7 +133,7 @@ namespace jalvator.game
                         break;
                     case EnemyCell.RESULT.DONE:
                         if (expl.check(obj.pos_x, obj.pos_y, obj.chk_expl_rr)) {
-                            explEvent(obj.exp_evnt);
+                            evnts.Add(obj.exp_evnt);
                             return true;
                         }
                         if (dead.check(obj)) {
@@ -146,6 +147,7 @@ namespace jalvator.game
                 }
                 return false;
             });
+            evnts.ForEach(explEvent);
 
             expl.update(pt);
 

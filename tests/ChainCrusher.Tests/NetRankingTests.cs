@@ -121,7 +121,10 @@ namespace ChainCrusher.Tests
                 Thread.Sleep(10);
             }
             b.Update();
+            Run(200, a);                        // a's records wait for b
             ((NetworkSession)session.GetValue(b.rank)).Dispose();   // b's game is gone
+            for (int i = 0; i < 3; i++)
+                b.Update();                     // b's receive on its ended session fails without a crash
             Assert.True(RunUntilDone(a, a));
             Assert.Equal(RankMgrNet.RESULT.ERROR, a.rank.netCheck());
         }

@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework.Input;
+using jalvator.easy;
 using jalvator.game;
 using Xunit;
 
@@ -94,6 +95,7 @@ namespace ChainCrusher.Tests
                 g.Press(Keys.Z);                                        // the trial menu is back: MONO SHOT
                 Assert.True(g.WaitFor(APP_CALL.GAMES));
             }
+            Assert.False(new EasyGuide().marketplace());                // nobody signed in: no marketplace
         }
     }
 }

@@ -121,7 +121,7 @@ namespace jalvator.game
 					task = TASK.FREE;
 				}
 			}
-			return (task != TASK.FREE);
+			return (task != TASK.FREE && task != TASK.WHITEOUT);
 		}
 	}
 }

@@ -110,12 +110,14 @@ namespace jalvator.easy
 
         public void GamerSignedIn(object sender, SignedInEventArgs e)
         {
+            if(e.Gamer.PlayerIndex == id)
                gamer = e.Gamer;
         }
 
 
         public void GamerSignedOut(object sender, SignedOutEventArgs e)
         {
+            if(e.Gamer.PlayerIndex == id)
                gamer = null;
         }
 
@@ -153,7 +155,7 @@ namespace jalvator.easy
 
         public bool marketplace()
         {
-            if(gamer.Privileges.AllowPurchaseContent == true) {
+            if(gamer != null && gamer.Privileges.AllowPurchaseContent == true) {
                 Guide.ShowMarketplace(id);
                 return true;
             }

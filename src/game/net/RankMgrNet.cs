@@ -254,10 +254,10 @@ namespace jalvator.game
 			}
 
 			NetworkGamer sender;
-			lg.ReceiveData( recv_reader, out sender );
 
 			try
 			{
+				lg.ReceiveData( recv_reader, out sender );
 				if( String.Compare( lg.Gamertag, sender.Gamertag ) == 0 )
 				{
 					// 自分の通信は受けない（ここに飛んだ場合ReceiveDataの戻り値は保障されない）
@@ -369,8 +369,11 @@ namespace jalvator.game
 
 		void session_create()
 		{
-			ar_create = NetworkSession.BeginCreate( ses_type, ses_gamer_local,
-						ses_gamer_max, ses_gamer_slot, ses_properties, session_created, null );
+			lock( this )	// コールバックの解除が代入より先にならないように
+			{
+				ar_create = NetworkSession.BeginCreate( ses_type, ses_gamer_local,
+							ses_gamer_max, ses_gamer_slot, ses_properties, session_created, null );
+			}
 		}
 
 		void session_created( IAsyncResult ar )
@@ -389,7 +392,10 @@ namespace jalvator.game
 			}
 			finally
 			{
-				ar_create = null;
+				lock( this )
+				{
+					ar_create = null;
+				}
 			}
 		}
 
@@ -398,7 +404,10 @@ namespace jalvator.game
 			// サーチする（結果が帰ってきたら「sessions_found」へ）
 
 			src_join_err = false;
-			ar_search = NetworkSession.BeginFind( ses_type, ses_gamer_local, ses_properties, sessions_found, null );
+			lock( this )
+			{
+				ar_search = NetworkSession.BeginFind( ses_type, ses_gamer_local, ses_properties, sessions_found, null );
+			}
 		}
 
 		void sessions_found( IAsyncResult ar )
@@ -426,7 +435,10 @@ namespace jalvator.game
 			finally
 			{
 				src_availables = null;
-				ar_search = null;
+				lock( this )
+				{
+					ar_search = null;
+				}
 			}
 		}
 
@@ -446,7 +458,10 @@ namespace jalvator.game
 						// 生存時間で直近に接触したホストは避ける
 						if( src_hosts.Add( a.HostGamertag ) )
 						{
-							ar_join = NetworkSession.BeginJoin( a, session_connected, null );
+							lock( this )
+							{
+								ar_join = NetworkSession.BeginJoin( a, session_connected, null );
+							}
 							return;
 						}
 					}
@@ -490,7 +505,7 @@ namespace jalvator.game
 			{
 				session = NetworkSession.EndJoin( ar );
 			}
-			catch( NetworkSessionJoinException )
+			catch( Exception )
 			{
 				// つながったとおもったらだめだった
 				src_join_err = true;
@@ -498,7 +513,10 @@ namespace jalvator.game
 			}
 			finally
 			{
-				ar_join = null;
+				lock( this )
+				{
+					ar_join = null;
+				}
 			}
 		}
 

@@ -719,7 +719,7 @@ namespace jalvator.game
                     case Task.FADEIN:
                         time += 1;
                         scl.X = ((float)time / (float)TIME_FADEIN);
-                        if (time > TIME_FADEIN) {
+                        if (time >= TIME_FADEIN) {
                             task = Task.DISP;
                             time = 0;
                         }
