@@ -4,8 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using jalvator.easy;
 
-using VPOINT = Microsoft.Xna.Framework.Vector2;
-
 public class GameBG : EasySpriteTexture {
     // 背景画像情報
     private enum GameBGtexure {
@@ -138,15 +136,15 @@ public class GameBGscreen {
 
     private SpriteBatch spb;
     private Texture2D tex;
-    private VPOINT pos;
-    private VPOINT origin;
+    private Vector2 pos;
+    private Vector2 origin;
     private Color color;
 
 
     public GameBGscreen(SpriteBatch spb) {
         this.spb = spb;
-        pos = new VPOINT(0,0);
-        origin = new VPOINT(0,0);
+        pos = new Vector2(0,0);
+        origin = new Vector2(0,0);
         color = new Color(255,255,255,255);
         size = new Point(0,0);
         base_x = 0;

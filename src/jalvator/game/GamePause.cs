@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 
 using jalvator.easy;
-using MenuInfo = jalvator.game.TextMenu.Item;
 
 namespace jalvator.game
 {
@@ -53,10 +52,10 @@ namespace jalvator.game
         private EasySprite       wnd;
         private GameCsr          csr;
 
-        private MenuInfo[]       menu = 
+        private TextMenu.Item[]  menu = 
         {
-            new MenuInfo("RESUME GAME", (int)MenuID.CONT, true),
-            new MenuInfo("EXIT GAME", (int)MenuID.EXIT, true),
+            new TextMenu.Item("RESUME GAME", (int)MenuID.CONT, true),
+            new TextMenu.Item("EXIT GAME", (int)MenuID.EXIT, true),
         };
 
 
@@ -97,7 +96,7 @@ namespace jalvator.game
             texts.addText(POS_MENU_TX, POS_MENU_TY, "PAUSE");
 
             float yy = POS_MENU_Y1;
-            foreach(MenuInfo d in menu) {
+            foreach(TextMenu.Item d in menu) {
                 if(d.flag == false) {
                     texts.setTexture(34);
                 }
