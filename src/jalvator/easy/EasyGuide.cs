@@ -38,8 +38,7 @@ namespace jalvator.easy
 
         public bool update()
         {
-            bool busy = false;
-            busy = Guide.IsVisible;
+            bool busy = Guide.IsVisible;
             if(signin_mode == true) {
                 if(busy == false) {
                     if(gamer == null) {

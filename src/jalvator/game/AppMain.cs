@@ -225,7 +225,6 @@ namespace jalvator.game
             GraphicsDevice.Clear(Color.CornflowerBlue);
 
             fps.update( gameTime );
-            Viewport vp = GraphicsDevice.Viewport;
 
             app_now.appDraw();
 

@@ -92,7 +92,7 @@ namespace jalvator.game
         }
         private void blink()
         {
-            int cnt = (int)time_total & 0x3ff;
+            int cnt = time_total & 0x3ff;
             if (cnt < 384)
             {
                 cnt = 255;

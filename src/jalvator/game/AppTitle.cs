@@ -372,7 +372,7 @@ public class AppTitle : AppBase {
 
         // メニュー作成
         menu.make(rankon_menu, POS_RANKON_MENU_X, POS_RANKON_MENU_Y, 0);
-        menu.setCsr(0, rankon_csr[(int)ginf.netMode()]);
+        menu.setCsr(0, rankon_csr[ginf.netMode()]);
 
         // モード表示
         texts.setTexture(32);

@@ -191,7 +191,7 @@ namespace jalvator.game
 			cell_time = pt;
 			pt -= time;
 			// セルの描画位置を更新
-			pos_x = (float)pt * (float)(1.0f/2.0f);
+			pos_x = (float)pt * (1.0f/2.0f);
 		}
 		//──────────────────────────────────────────────────────
 

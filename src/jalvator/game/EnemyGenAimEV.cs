@@ -32,7 +32,7 @@ namespace jalvator.game
 				rnd_max = RND_MAX;
 			};
 			rnd_max += RND_MIN;
-			wait = 600 - (int)round * 2;
+			wait = 600 - round * 2;
 
 			instant();
 		}

@@ -29,7 +29,7 @@ namespace jalvator.game
 				max = 4;
 			};
 			max += 4 + count*2;
-			wait = 450 - (int)round * 2;
+			wait = 450 - round * 2;
 
 			// 高さランダム
 			sin_r = R_DEF;

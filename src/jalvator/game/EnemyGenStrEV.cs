@@ -29,10 +29,10 @@ namespace jalvator.game
 			if( count == 0 ){
 				max = 7;
 			}else{
-				max = 7 + (int)count*2;
+				max = 7 + count*2;
 			};
 
-			leader_num = rnd.Next( (round<max) ? (int)(round+1) : max );
+			leader_num = rnd.Next( (round<max) ? round+1 : max );
 			do
 			{
 				sub_num = rnd.Next( max );
@@ -48,7 +48,7 @@ namespace jalvator.game
 				rnd_y = 592.0;
 				lead_y = 0.0;
 			}
-			wait = 450 - (int)round * 2;
+			wait = 450 - round * 2;
 
 			instant();
 		}

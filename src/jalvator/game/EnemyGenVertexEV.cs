@@ -17,9 +17,9 @@ namespace jalvator.game
 			if( count == 0 ){
 				max = 5;
 			}else{
-				max = 5 + (int)count;
+				max = 5 + count;
 			}
-			wait = 800 - (int)round * 10;
+			wait = 800 - round * 10;
 
 			instant();
 		}

@@ -24,7 +24,7 @@ public class EnemyTypeReflect : EnemyCell {
         // 移動スピード
         mov_s = SPEED_MOVE + p.round*0.09f + p.count*0.27f;
         if(mov_s > SPEED_MAX) {
-            mov_s = (float)SPEED_MAX;
+            mov_s = SPEED_MAX;
         }
 
         // 移動設定

@@ -38,7 +38,7 @@ public class EnemyTypeRush : EnemyCell {
         // 移動スピード
         mov_s = SPEED_MOVE + p.round*0.09f + p.count*0.27f;
         if(mov_s > SPEED_MAX) {
-            mov_s = (float)SPEED_MAX;
+            mov_s = SPEED_MAX;
         }
     }
 
@@ -80,7 +80,7 @@ public class EnemyTypeRushEV : EnemyTypeRush {
         // 移動スピード
         mov_s = SPEED_MOVE + p.round*0.08f + p.count*0.20f;
         if(mov_s > SPEED_MAX) {
-            mov_s = (float)SPEED_MAX;
+            mov_s = SPEED_MAX;
         }
     }
 }

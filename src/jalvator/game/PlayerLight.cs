@@ -73,7 +73,7 @@ namespace jalvator
         f_disp = true;
         tex_no = tn;
         setTex(tex_no, 1);
-        setAlpha((byte)128);
+        setAlpha(128);
       }
       public void update(int pt, PlayerBody sp, bool f, bool cf)
       {

@@ -221,7 +221,7 @@ namespace jalvator
             bw.Write(savedata.rec[i].chain);
             bw.Write(savedata.rec[i].wave);
           }
-          bw.Write((uint)savedata.sum);
+          bw.Write(savedata.sum);
         }
         catch (System.Exception e)
         {
