@@ -89,18 +89,18 @@ namespace jalvator.easy {
 
 				//	左スティックの代入
 				stk_lx = padstate.ThumbSticks.Left.X;
-				if(stk_lx <= -0.2f || (stk_lx < -0.1f && (btn_old & BUTTON_LR) != 0)) btn_stat |= BUTTON_LR;
+				if(stk_lx <= -STICK_ON || (stk_lx < -STICK_OFF && (btn_old & BUTTON_LR) != 0)) btn_stat |= BUTTON_LR;
 				else if(stk_lx >= STICK_ON || (stk_lx > STICK_OFF && (btn_old & BUTTON_LL) != 0)) btn_stat |= BUTTON_LL;
 				stk_ly = padstate.ThumbSticks.Left.Y;
-				if(stk_ly <= -0.2f || (stk_ly < -0.1f && (btn_old & BUTTON_LD) != 0)) btn_stat |= BUTTON_LD;
+				if(stk_ly <= -STICK_ON || (stk_ly < -STICK_OFF && (btn_old & BUTTON_LD) != 0)) btn_stat |= BUTTON_LD;
 				else if(stk_ly >= STICK_ON || (stk_ly > STICK_OFF && (btn_old & BUTTON_LU) != 0)) btn_stat |= BUTTON_LU;
 
 				//	右スティックの代入
 				stk_rx = padstate.ThumbSticks.Right.X;
-				if(stk_rx <= -0.2f || (stk_rx < -0.1f && (btn_old & BUTTON_RR) != 0)) btn_stat |= BUTTON_RR;
+				if(stk_rx <= -STICK_ON || (stk_rx < -STICK_OFF && (btn_old & BUTTON_RR) != 0)) btn_stat |= BUTTON_RR;
 				else if(stk_rx >= STICK_ON || (stk_rx > STICK_OFF && (btn_old & BUTTON_RL) != 0)) btn_stat |= BUTTON_RL;
 				stk_ry = padstate.ThumbSticks.Right.Y;
-				if(stk_ry <= -0.2f || (stk_ry < -0.1f && (btn_old & BUTTON_RD) != 0)) btn_stat |= BUTTON_RD;
+				if(stk_ry <= -STICK_ON || (stk_ry < -STICK_OFF && (btn_old & BUTTON_RD) != 0)) btn_stat |= BUTTON_RD;
 				else if(stk_ry >= STICK_ON || (stk_ry > STICK_OFF && (btn_old & BUTTON_RU) != 0)) btn_stat |= BUTTON_RU;
 
 				//	振動の更新

@@ -44,7 +44,7 @@ namespace jalvator.easy {
 				pads[n] = new EasyGamePad ((PlayerIndex)n);
 			}
 			pad = pads[0];
-			ID = (PlayerIndex)0;
+			ID = PlayerIndex.One;
 
 			sold = 0;				//	ボタン押しっぱなし状態（前）
 			stat = 0;				//	ボタン押しっぱなし状態

@@ -70,7 +70,7 @@ namespace jalvator.game {
 				exec_update();
 				break;
 			case TASK.WHITEOUT:
-				if(!fade.isBusy()) return appChange (APP_CALL.TITLE, 1);
+				if(!fade.isBusy()) return appChange (APP_CALL.TITLE, (int)AppTitle.PARAM.MENU);
 				break;
 			}
 			return APP_RESULT.EXEC;

@@ -74,7 +74,7 @@ namespace jalvator.game
 				break;
 			case TASK.WHITEOUT:
 				if (!fade.isBusy()) {
-					return appChange(APP_CALL.TITLE, 1);
+					return appChange(APP_CALL.TITLE, (int)AppTitle.PARAM.MENU);
 				}
 				break;
 			}

@@ -127,7 +127,7 @@ namespace jalvator.game
                     }
                     else{
                         task = TASK.MARKET;
-                        buy_mode = 2;
+                        buy_mode = (int)AppBuy.PARAM.GAME;
                     }
                     return APP_RESULT.EXEC;
 
@@ -174,7 +174,7 @@ namespace jalvator.game
                         case TASK.FADEOUT:
                             if(fade.isBusy() == false) {
                                 if(rankin < 0) {
-                                    return appChange(APP_CALL.TITLE, 1);
+                                    return appChange(APP_CALL.TITLE, (int)AppTitle.PARAM.MENU);
                                 }
                                 else{
                                     return appChange(APP_CALL.RANKL, rankin);
@@ -358,7 +358,7 @@ namespace jalvator.game
                         
                         
                         buy_cnt = 0;
-                        buy_mode = 2;
+                        buy_mode = (int)AppBuy.PARAM.GAME;
 
                         fade.setMode(SPRITEFADE_EFFECT.WHITEOUT);
 

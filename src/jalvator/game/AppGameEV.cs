@@ -64,8 +64,8 @@ namespace jalvator
             pause.setPermt(false);
             snd.stopBGM();
             fade.setMode(SPRITEFADE_EFFECT.WHITEOUT);
-            fade.setSpeed(2.0f);
-            buy_mode = 0;
+            fade.setSpeed(SPEED_MARKET);
+            buy_mode = (int)AppBuy.PARAM.CLEAR;
             task = TASK.MARKET;
           }
         }

@@ -94,7 +94,7 @@ namespace jalvator.game
 
                 case TASK.WHITEOUT:
                     if(fade.isBusy() == false) {
-                        return appChange(APP_CALL.TITLE, 1);
+                        return appChange(APP_CALL.TITLE, (int)AppTitle.PARAM.MENU);
                     }
                     break;
             }

@@ -120,8 +120,8 @@ namespace jalvator
                     case TASK.WHITEOUT:
                         if (!fade.isBusy())
                         {
-                            if (rankin < 0) return appChange(APP_CALL.TITLE, 2);
-                            else return appChange(APP_CALL.TITLE, 1);
+                            if (rankin < 0) return appChange(APP_CALL.TITLE, (int)AppTitle.PARAM.RANK);
+                            else return appChange(APP_CALL.TITLE, (int)AppTitle.PARAM.MENU);
                         }
                         break;
                 }

@@ -453,7 +453,7 @@ namespace jalvator.game
 			// white-out
 			case TASK.WHITEOUT:
 				if (!fade.isBusy()) {
-					return appChange(APP_CALL.TITLE, 2);
+					return appChange(APP_CALL.TITLE, (int)AppTitle.PARAM.RANK);
 				}
 				break;
 			}

@@ -46,7 +46,7 @@ namespace jalvator.game
             texts.init(33);
             text = texts.addText(POS_START_X, POS_START_Y, "PRESS START BUTTON");
             texts.setTexture(32);
-            texts.addText(720f - 72f, 720f - 96f, "   @ 2011 ZENMEVO\nMUSIC @ NORTHWIND AUDIO");
+            texts.addText(AppTitle.POS_COPY_X, AppTitle.POS_COPY_Y, "   @ 2011 ZENMEVO\nMUSIC @ NORTHWIND AUDIO");
 
             snd.playBGM(BGM_NO.TITLE);
             fade.setMode(SPRITEFADE_EFFECT.WHITEIN);
@@ -85,7 +85,7 @@ namespace jalvator.game
                     exec_load();
                     break;
                 case TASK.TITLE:
-                    return appChange(APP_CALL.TITLE, 0);
+                    return appChange(APP_CALL.TITLE, (int)AppTitle.PARAM.INIT);
             }
             blink();
             return APP_RESULT.EXEC;

@@ -430,26 +430,26 @@ public class AppTitle : AppBase {
         case TASK.WHITEOUT:
             if(!fade.isBusy()) {
                 switch(mode) {
-                case MODE.GAME:   return appChange(APP_CALL.GAME, 0);
+                case MODE.GAME:   return appChange(APP_CALL.GAME, (int)GameMode.ANCESTOR);
                 case MODE.GAMEM:  return appChange(APP_CALL.GAMES, (int)GameMode.MONOSHOT);
                 case MODE.GAMES:  return appChange(APP_CALL.GAMES, (int)GameMode.STANDARD);
-                case MODE.INST:   return appChange(APP_CALL.INST, 3);
+                case MODE.INST:   return appChange(APP_CALL.INST, (int)GameMode.INSTRACTION);
 
                 case MODE.LRANKA: return appChange(APP_CALL.RANKL, -1);
                 case MODE.LRANKM: return appChange(APP_CALL.RANKL, -2);
                 case MODE.LRANKS: return appChange(APP_CALL.RANKL, -3);
 
-                case MODE.NRANKA: return appChange(APP_CALL.RANKN, 0);
-                case MODE.NRANKM: return appChange(APP_CALL.RANKN, 1);
-                case MODE.NRANKS: return appChange(APP_CALL.RANKN, 2);
+                case MODE.NRANKA: return appChange(APP_CALL.RANKN, RankMgr.ANCESTOR);
+                case MODE.NRANKM: return appChange(APP_CALL.RANKN, RankMgr.MONOSHOT);
+                case MODE.NRANKS: return appChange(APP_CALL.RANKN, RankMgr.STANDARD);
 
                 case MODE.AWARD:  return appChange(APP_CALL.AWARD, 0);
                 case MODE.HOWTO:  return appChange(APP_CALL.HOWTO, 0);
                 case MODE.CREDIT: return appChange(APP_CALL.CREDIT, 0);
                 case MODE.MUSIC:  return appChange(APP_CALL.MUSIC, 0);
                 case MODE.UNLOCK: return appChange(APP_CALL.TITLE, (int)PARAM.MARKET);
-                case MODE.BUY:    return appChange(APP_CALL.BUY, 1);
-                case MODE.EXIT:   return appChange(APP_CALL.EXIT, 1000);
+                case MODE.BUY:    return appChange(APP_CALL.BUY, (int)AppBuy.PARAM.EXIT);
+                case MODE.EXIT:   return appChange(APP_CALL.EXIT, (int)AppExit.EXIT_CODE.INIT);
                 }
             }
             break;

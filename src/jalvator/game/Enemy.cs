@@ -248,7 +248,7 @@ namespace jalvator.game
                     snd.playVOICE(VOICE_NO.EXCELLENT);
                     ginf.addScore(SCORE_PTS.BONUS);
                     ginf.secret = true;                         // シークレットゲット
-                    expl.setBoss(1000, BONUS_POS_X, BONUS_POS_Y);
+                    expl.setBoss((int)SCORE_PTS.BONUS, BONUS_POS_X, BONUS_POS_Y);
                     bns_max++;
                     ginf.award.unlock(Award.ItemNo.SBONUS, Award.UnlockPos.UC);
                 }

@@ -39,7 +39,7 @@ namespace jalvator.game {
             mov_x = 0;
 
             lit_mode = 0;
-            lit_light = 120 * 4;
+            lit_light = LIGHT_MIN * LIGHT_FIX;
             setGray((byte)(lit_light / LIGHT_FIX));
 
             task = TASK.KEEP;
@@ -114,7 +114,7 @@ namespace jalvator.game {
                     sa = lit_light / LIGHT_FIX;
                     if (sa > 255) {
                         sa = 255;
-                        lit_light = 255 * 4 - 1;
+                        lit_light = 255 * LIGHT_FIX - 1;
                         lit_mode = 0;
                     }
                     setGray((byte)sa);
@@ -124,7 +124,7 @@ namespace jalvator.game {
                     sa = lit_light / LIGHT_FIX;
                     if (sa <= LIGHT_MIN) {
                         sa = LIGHT_MIN;
-                        lit_light = 120 * 4;
+                        lit_light = LIGHT_MIN * LIGHT_FIX;
                         lit_mode = 0;
                     }
                     setGray((byte)sa);

@@ -213,7 +213,7 @@ namespace jalvator.game
 			generate[4] = new EnemyGenAimEV(mgr,rnd);		//Aim
 			generate[5] = new EnemyGenSinEV(mgr,rnd);		//Sin
 			generate[6] = new EnemyGenBossEV(mgr,rnd);		//Boss
-			gen = generate[6];
+			gen = generate[(int)MapType.BOSS];
 		}
 		
 		public override void init()

@@ -195,7 +195,7 @@ namespace jalvator.game
         {
             ginf.addScore( SCORE_PTS.HATCH );
             setExpl( -1, x, y );
-            setNum( 100 );
+            setNum( (int)SCORE_PTS.HATCH );
         }
 
         //------------------------------------------------------------

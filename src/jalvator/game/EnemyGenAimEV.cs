@@ -39,7 +39,7 @@ namespace jalvator.game
 
 		public override void create()
 		{
-			prm.y = 96.0f + (float)(592.0 * rnd.NextDouble());
+			prm.y = POS_Y + (float)(AREA_Y * rnd.NextDouble());
 			prm.v = MOV_MAX + rnd.Next(rnd_max);
 			mgr.addEnemy( new EnemyTypeAimEV( prm ) );
 		}

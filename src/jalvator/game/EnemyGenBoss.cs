@@ -33,7 +33,7 @@ namespace jalvator.game
             base.reset(pt);
 
             wait = 400 - round * 2;
-            type = 7;
+            type = (int)EnemyBoss.ENETYPE.APPR;
 
             task = TASK.ENABLE;
             instant();

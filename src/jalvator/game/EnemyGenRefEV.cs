@@ -13,7 +13,7 @@ namespace jalvator.game
 
 		public override void create()
 		{
-			prm.y = 96.0f + (float)(592.0 * rnd.NextDouble());
+			prm.y = POS_Y + (float)(AREA_Y * rnd.NextDouble());
 			mgr.addEnemy( new EnemyTypeReflectEV( prm ) );
 		}
 	}

@@ -34,7 +34,7 @@ namespace jalvator.game
 			// 高さランダム
 			sin_r = R_DEF;
 			rnd.NextDouble();
-			base_y = 96.0f + (float)(sin_r + (592.0 - sin_r*2.0) * rnd.NextDouble());
+			base_y = POS_Y + (float)(sin_r + (AREA_Y - sin_r*2.0) * rnd.NextDouble());
 
 			instant();
 		}

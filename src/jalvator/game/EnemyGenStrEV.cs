@@ -40,12 +40,12 @@ namespace jalvator.game
 
 			if( round < 4 ){
 				double l = LIMIT_SIZE * (double)(8-round) / 8.0;
-				base_y = (96.0 + l);
-				rnd_y = (592.0 - l * 2.0);
+				base_y = (POS_Y + l);
+				rnd_y = (AREA_Y - l * 2.0);
 				lead_y = LIMTT_LEAD * (double)(8-round) / 8.0;
 			}else{
-				base_y = 96.0;
-				rnd_y = 592.0;
+				base_y = POS_Y;
+				rnd_y = AREA_Y;
 				lead_y = 0.0;
 			}
 			wait = 450 - round * 2;

@@ -47,7 +47,7 @@ public class EnemyTypeReflect : EnemyCell {
         double y = this.pos_y + this.mov_y;
 
         // 上下の壁判定
-        if((y < 96.0d) || (y > AREA_B)) {
+        if((y < AREA_T) || (y > AREA_B)) {
             // 上下の壁を反射
             this.mov_y = -this.mov_y;
 

@@ -49,7 +49,7 @@ public class EnemyTypeRush : EnemyCell {
         double y = this.pos_y + this.mov_y;
 
         // 上下の壁判定
-        if((y < 96.0d) || (y > AREA_B)) {
+        if((y < AREA_T) || (y > AREA_B)) {
             this.mov_y = -this.mov_y;
         }
 

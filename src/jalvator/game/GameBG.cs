@@ -77,9 +77,9 @@ public class GameBG : EasySpriteTexture {
         } else if(pt < 3000) {
             spd = SPEED_DEMO_HI;
         } else {
-            spd = 8 - ((pt-3000)/64);
-            if(spd < 1) {
-                spd = 1;
+            spd = SPEED_DEMO_HI - ((pt-3000)/64);
+            if(spd < SPEED_GAME) {
+                spd = SPEED_GAME;
             }
         }
         scl_dist += spd;

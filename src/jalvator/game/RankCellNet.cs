@@ -146,7 +146,7 @@ namespace jalvator
               {
                 //名前
                 len = savedata.rec[i].name.Length;
-                if (len > 16) return false;
+                if (len > RECORD_NAME_MAX) return false;
                 sum += (uint)len;
                 //スコア
                 scr = savedata.rec[i].score;

@@ -24,7 +24,7 @@ namespace jalvator.game
 
         public RankMgr()
         {
-            rankdata = new RankCellBase[3];
+            rankdata = new RankCellBase[MAX];
             mode = MONOSHOT;
         }
 

@@ -595,9 +595,9 @@ namespace jalvator.game
 
 		public RankMgrNet( EasyStorage dev )
 		{
-			rankdata[ 0 ] = new RankCellNet( dev, FILE_ANCESTOR, DATA_ANCESTOR );
-			rankdata[ 1 ] = new RankCellNet( dev, FILE_MONOSHOT, DATA_MONOSHOT );
-			rankdata[ 2 ] = new RankCellNet( dev, FILE_STANDARD, DATA_STANDARD );
+			rankdata[ ANCESTOR ] = new RankCellNet( dev, FILE_ANCESTOR, DATA_ANCESTOR );
+			rankdata[ MONOSHOT ] = new RankCellNet( dev, FILE_MONOSHOT, DATA_MONOSHOT );
+			rankdata[ STANDARD ] = new RankCellNet( dev, FILE_STANDARD, DATA_STANDARD );
 			net_init();
 		}
 
