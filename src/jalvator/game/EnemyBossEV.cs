@@ -389,9 +389,9 @@ namespace jalvator.game
 
         protected override bool player_collision()
         {
-            double num = player.pos_x - pos_x;
-            double num2 = player.pos_y - pos_y;
-            return num >= CHECK_PL && num <= CHECK_PR && num2 >= CHECK_PT && num2 <= CHECK_PB;
+            double bx = player.pos_x - pos_x;
+            double by = player.pos_y - pos_y;
+            return bx >= CHECK_PL && bx <= CHECK_PR && by >= CHECK_PT && by <= CHECK_PB;
         }
 
         public override void setSlow()
@@ -413,14 +413,14 @@ namespace jalvator.game
 
         protected override void act_init(int sn)
         {
-            int num = ginf.getRound();
-            int num2 = actTable[num].Length;
-            if (sn >= num2)
+            int r = ginf.getRound();
+            int max = actTable[r].Length;
+            if (sn >= max)
             {
-                sn = num2 - 1;
+                sn = max - 1;
             }
-            num = actTable[num][sn];
-            act = actData[num];
+            r = actTable[r][sn];
+            act = actData[r];
             act_ptr = 0;
             act_read = true;
         }

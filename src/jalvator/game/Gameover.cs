@@ -21,7 +21,7 @@ namespace jalvator.game
         private TASK task;
         int time;
 
-        EasySprite sp1;
+        EasySprite sp;
         private EasyPad pad;
         private EasySound snd;
         private GameInfo ginf;
@@ -40,16 +40,16 @@ namespace jalvator.game
             pad = p.pad;
             snd = p.snd;
             ginf = p.ginf;
-            sp1 = new EasySprite(p.spb, p.sptex, 0.06f);
-            sp1.setTex(25, 0);
+            sp = new EasySprite(p.spb, p.sptex, 0.06f);
+            sp.setTex(25, 0);
         }
 
         public void init()
         {
-            sp1.pos.X = POS_OVER_X;
-            sp1.pos.Y = POS_OVER_Y;
-            sp1.scale = 11;
-            sp1.setAlpha(0);
+            sp.pos.X = POS_OVER_X;
+            sp.pos.Y = POS_OVER_Y;
+            sp.scale = 11;
+            sp.setAlpha(0);
 
             time = -1;
             task = TASK.NONE;
@@ -88,18 +88,18 @@ namespace jalvator.game
                 else
                 {
                     pass -= TIME_EXPL;
-                    sp1.setAlpha(255 + (pass - TIME_ZOOM) / 5);
-                    sp1.scale = 11 - pass / 100.0f;
-                    sp1.rotation = (TIME_ZOOM - pass) / 100.0f;
+                    sp.setAlpha(255 + (pass - TIME_ZOOM) / 5);
+                    sp.scale = 11 - pass / 100.0f;
+                    sp.rotation = (TIME_ZOOM - pass) / 100.0f;
                     return false;
                 }
             }
 
             if (task == TASK.DISP)
             {
-                sp1.setAlpha(255);
-                sp1.scale = 1.0f;
-                sp1.rotation = 0.0f;
+                sp.setAlpha(255);
+                sp.scale = 1.0f;
+                sp.rotation = 0.0f;
 
                 if (pass > TIME_EXPL + TIME_ZOOM + TIME_END)
                 {
@@ -114,7 +114,7 @@ namespace jalvator.game
         {
             if (task >= TASK.ROLL)
             {
-                sp1.draw();
+                sp.draw();
             }
         }
     }

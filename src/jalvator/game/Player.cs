@@ -59,7 +59,7 @@ namespace jalvator.game
 		
 		private TASK task;
 		private int time;
-		private EXPLACT exact;
+		private EXPLACT expl_act;
 		private bool clr_f;
 		
 		public double pos_x,pos_y;
@@ -222,7 +222,7 @@ namespace jalvator.game
 		{
 			if(task==TASK.MOVE){
 				task = TASK.EXPL;
-				exact = EXPLACT.MOV1;
+				expl_act = EXPLACT.MOV1;
 				time = -1;
 				mov_x = 0;
 				f_blur = false;
@@ -242,22 +242,22 @@ namespace jalvator.game
 			pos_x += mov_x;
 			pos_y += mov_y;
 			
-			switch(exact){
+			switch(expl_act){
 				case EXPLACT.MOV1:
 					mov_x = SPEED_EXPL_X1;
 					mov_y = SPEED_EXPL_Y1;
 					body.setPattern(0);
 					snd.playSE(SE_NO.CRASH);
 					pad.setVib(1f,0.5f,12,12);
-					exact++;
+					expl_act++;
 					break;
 					
 				case EXPLACT.MOV2:
 					if(pt>=TIME_EXPL_MIN2){
 						mov_x = SPEED_EXPL_X2;
 						mov_y = SPEED_EXPL_Y2;
-						pad.setVib(0.6f,SPEED_EXPL_Y2,12,12);
-						exact++;
+						pad.setVib(0.6f,0.8f,12,12);
+						expl_act++;
 					}
 					break;
 					
@@ -266,7 +266,7 @@ namespace jalvator.game
 						mov_x = SPEED_EXPL_X3;
 						mov_y = SPEED_EXPL_Y3;
 						pad.setVib(1,0.5f,20,20);
-						exact++;
+						expl_act++;
 					}
 					break;
 					

@@ -194,24 +194,24 @@ namespace jalvator.game
 		protected uint save_record(Record[] rec)
 		{
 			uint sum = 0;
-			int deb, i;
+			int val, i;
 			for (i = 0; i < this.record.Length; i++)
 			{
-				deb = this.record[i].name.Length;
+				val = this.record[i].name.Length;
 				rec[i].name = this.record[i].name;
-				sum += (uint)deb;
+				sum += (uint)val;
 
-				deb = this.record[i].score;
-				rec[i].score = deb;
-				sum += (uint)deb;
+				val = this.record[i].score;
+				rec[i].score = val;
+				sum += (uint)val;
 
-				deb = this.record[i].chain;
+				val = this.record[i].chain;
 				rec[i].chain = this.record[i].chain;
-				sum += (uint)deb;
+				sum += (uint)val;
 
-				deb = this.record[i].wave;
+				val = this.record[i].wave;
 				rec[i].wave = this.record[i].wave;
-				sum += (uint)deb;
+				sum += (uint)val;
 			}
 			return sum;
 		}

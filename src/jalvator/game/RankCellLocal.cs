@@ -74,30 +74,30 @@ namespace jalvator.game
 				if (String.Compare(this.data_name, this.savedata.name) == 0)
 				{
 					sum += (uint)this.savedata.name.Length;
-					int deb, rnk;
+					int len, scr;
 					int max = 999999;
 					for (int i = 0; i < this.record.Length; i++)
 					{
-						deb = this.savedata.rec[i].name.Length;
-						if (deb > RECORD_NAME_MAX)
+						len = this.savedata.rec[i].name.Length;
+						if (len > RECORD_NAME_MAX)
 							return false;
-						sum += (uint)deb;
+						sum += (uint)len;
 
-						rnk = this.savedata.rec[i].score;
-						if (rnk < 0 || rnk > max)
+						scr = this.savedata.rec[i].score;
+						if (scr < 0 || scr > max)
 							return false;
-						sum += (uint)rnk;
-						max = rnk;
+						sum += (uint)scr;
+						max = scr;
 
-						deb = this.savedata.rec[i].chain;
-						if (deb < 0 || deb > 99)
+						len = this.savedata.rec[i].chain;
+						if (len < 0 || len > 99)
 							return false;
-						sum += (uint)deb;
+						sum += (uint)len;
 
-						deb = this.savedata.rec[i].wave;
-						if (deb < 0 || deb > 999)
+						len = this.savedata.rec[i].wave;
+						if (len < 0 || len > 999)
 							return false;
-						sum += (uint)deb;
+						sum += (uint)len;
 					}
 					if (sum == savedata.sum)
 					{

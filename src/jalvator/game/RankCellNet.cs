@@ -141,7 +141,7 @@ namespace jalvator
               sum += (uint)savedata.time.Length;
               //レコード
               int len, scr;
-              int MEMO = 999999;
+              int max = 999999;
               for (int i = 0; i < record.Length; i++)
               {
                 //名前
@@ -150,9 +150,9 @@ namespace jalvator
                 sum += (uint)len;
                 //スコア
                 scr = savedata.rec[i].score;
-                if (scr < 0 || scr > MEMO) return false;
+                if (scr < 0 || scr > max) return false;
                 sum += (uint)scr;
-                MEMO = scr;
+                max = scr;
                 //チェイン
                 len = savedata.rec[i].chain;
                 if (len < 0 || len > 99) return false;
