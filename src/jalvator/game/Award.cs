@@ -471,15 +471,15 @@ namespace jalvator.game
                     return false;
                 }
                 try {
-                    System.IO.BinaryReader bw = new System.IO.BinaryReader(stream);
+                    System.IO.BinaryReader br = new System.IO.BinaryReader(stream);
 
-                    savedata.title = bw.ReadString();
-                    savedata.name  = bw.ReadString();
+                    savedata.title = br.ReadString();
+                    savedata.name  = br.ReadString();
                     for (int i = 0; i < (int)ItemNo.MAX; i++) {
-                        savedata.rec[i].flag = bw.ReadInt32();
-                        savedata.rec[i].count = bw.ReadInt32();
+                        savedata.rec[i].flag = br.ReadInt32();
+                        savedata.rec[i].count = br.ReadInt32();
                     }
-                    savedata.sum = bw.ReadUInt32();
+                    savedata.sum = br.ReadUInt32();
                 }
                 catch (System.Exception) {
                     result = Result.ERROR;
