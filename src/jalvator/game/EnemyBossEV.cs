@@ -14,7 +14,10 @@ namespace jalvator.game
 
         private int[][] actTable = new int[][]
         {
-            new int[1],
+            new int[]
+            {
+                0
+            },
             new int[]
             {
                 1
